@@ -5,7 +5,7 @@ public class ChooseLevelControl : MonoBehaviour
 {
     public GameObject pagesParent;
     /// <summary>
-    /// Taps and swipes stop at maxIndex, but a drag is clamped to levelButtons.Length - 1 instead.
+    /// Taps, swipes and drags stop at maxIndex, the last page.
     /// </summary>
     public int maxIndex = 4;
     private int currentPage = 0;
@@ -148,9 +148,9 @@ public class ChooseLevelControl : MonoBehaviour
         {
             cPage++;
         }
-        if (cPage > levelButtons.Length - 1)
+        if (cPage > maxIndex)
         {
-            cPage = levelButtons.Length - 1;
+            cPage = maxIndex;
         }
         return cPage;
     }

@@ -50,7 +50,7 @@ public class DiscControl : MonoBehaviour {
 
     void Update() {
 
-        if (GameData.isStop && GameData.isGameOver) {
+        if (GameData.isStop || GameData.isGameOver) {
             return;
         }
         if (!rigidbody.isKinematic &&rigidbody.velocity.magnitude > moveMaxSpeed) {

@@ -212,6 +212,7 @@ public class GameWinMenu : MonoBehaviour {
 		if(GameData.currentLevel > GameData.totalLevel)
 		{
 			GameData.LoadChooseLevel();
+			return;
 		}
 		GameData.InstantiateLoading();
 		StartCoroutine(GameData.WaitAndLoadLevel(1f));

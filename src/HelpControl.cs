@@ -98,13 +98,13 @@ public class HelpControl : MonoBehaviour {
 					}else
 					{
 						iTween.Stop(pagesParent);
-						positionVector3.x = pageInterval * currentPage;
+						positionVector3.x = -pageInterval * currentPage;
 						iTween.MoveTo(pagesParent,positionVector3,1.2f);
 					}
 				}else
 				{
 					iTween.Stop(pagesParent);
-					positionVector3.x = pageInterval * currentPage;
+					positionVector3.x = -pageInterval * currentPage;
 					iTween.MoveTo(pagesParent,positionVector3,1.2f);
 				}
 			}
@@ -135,7 +135,7 @@ public class HelpControl : MonoBehaviour {
 	{
 		int page = 0;
 				
-		if(pagesParent.transform.position.x>pageInterval/2f)
+		if(pagesParent.transform.position.x<-pageInterval/2f)
 		{
 			page++;
 		}
