@@ -16,10 +16,11 @@ public static class Commands {
         if (w[0] == "quit") return false;
         try {
             if (!Carry(w)) Console.WriteLine("can't: " + line.Trim());
-        } catch (FormatException) {
+        } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
             Console.WriteLine("can't: " + line.Trim());
-        } catch (IndexOutOfRangeException) {
-            Console.WriteLine("can't: " + line.Trim());
+        } catch (Exception e) {
+            // A script's fault in a handler is logged, as the engine does, and play goes on.
+            Debug.LogError(e);
         }
         return true;
     }

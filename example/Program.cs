@@ -11,6 +11,7 @@ public static class Program {
         Scenes.Register();
         Application.LoadLevel("StartSurface");
         Engine.Frame();
+        Engine.Frame();
         string line;
         while (!Engine.quitRequested && (line = Console.ReadLine()) != null) {
             if (!Commands.Run(line)) break;
