@@ -6,8 +6,7 @@ public class MenuTests : Play {
     static float LocalX(string name) { return Find(name).transform.localPosition.x; }
 
     static void NextStart() {
-        Engine.Reset();
-        typeof(GameData).TypeInitializer.Invoke(null, null);
+        Restart();
         Load("StartSurface");
         Do("wait 1");
     }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,18 +13,32 @@ using Xunit;
 /// </summary>
 public abstract class Play : IDisposable {
     static bool registered;
+    static Dictionary<FieldInfo, object> statics;
     protected readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
 
     protected Play() {
         if (!registered) Scenes.Register();
         registered = true;
-        Engine.Reset();
         PlayerPrefs.DeleteAll();
-        foreach (Type t in typeof(GameData).Assembly.GetTypes()) {
-            if (!t.IsGenericTypeDefinition) t.TypeInitializer?.Invoke(null, null);
-        }
+        Restart();
         Console.SetOut(log);
+    }
+
+    /// <summary>As a new start of the program: saved settings stay, all else starts over.</summary>
+    protected static void Restart() {
+        Engine.Reset();
+        if (statics == null) {
+            // The game's statics as its initializers set them, taken before any test plays.
+            statics = new Dictionary<FieldInfo, object>();
+            foreach (Type t in typeof(GameData).Assembly.GetTypes()) {
+                if (t.IsGenericTypeDefinition) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+                    if (!f.IsLiteral && !f.IsInitOnly) statics[f] = f.GetValue(null);
+                }
+            }
+        }
+        foreach (var s in statics) s.Key.SetValue(null, s.Value);
     }
 
     public void Dispose() { Console.SetOut(console); }
