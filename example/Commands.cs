@@ -109,7 +109,7 @@ public static class Commands {
         Console.WriteLine(name + ": position " + t.position + " rotation " + t.rotation.eulerAngles
             + " scale " + t.localScale + " active " + o.activeInHierarchy);
         foreach (Component c in o.GetComponents<Component>()) {
-            var line = new StringBuilder("  " + c.GetType().Name + ":");
+            var line = new StringBuilder("  " + c.GetType().Name + ":" + (c is Behaviour b ? " enabled=" + b.enabled : ""));
             for (Type k = c.GetType(); k != typeof(Component) && k != typeof(Behaviour) && k != typeof(MonoBehaviour); k = k.BaseType) {
                 foreach (FieldInfo f in k.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)) {
                     line.Append(" " + f.Name + "=" + Text(f.GetValue(c)));
