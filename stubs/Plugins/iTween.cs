@@ -52,9 +52,8 @@ public class iTween : MonoBehaviour {
 
     static float Number(object value) { return Convert.ToSingle(value); }
 
-    static void Launch(GameObject target, Hashtable args, bool scale, bool from) {
-        var keys = new Hashtable();
-        foreach (DictionaryEntry e in args) keys[((string)e.Key).ToLowerInvariant()] = e.Value;
+    // Hash has already made the keys lower case.
+    static void Launch(GameObject target, Hashtable keys, bool scale, bool from) {
         iTween t = target.AddComponent<iTween>();
         t.scale = scale;
         if (keys["name"] is string n) t.tweenName = n;

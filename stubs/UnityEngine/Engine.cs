@@ -293,13 +293,12 @@ namespace UnityEngine {
             internal object wait;
             internal int frame;
             internal float until;
-            internal Coroutine handle;
         }
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator it) {
-            var r = new Routine { owner = owner, it = it, handle = new Coroutine() };
+            var r = new Routine { owner = owner, it = it };
             if (Advance(r)) routines.Add(r);
-            return r.handle;
+            return new Coroutine();
         }
 
         static bool Advance(Routine r) {
@@ -310,10 +309,7 @@ namespace UnityEngine {
                 Debug.LogError(e);
                 more = false;
             }
-            if (!more) {
-                r.handle.done = true;
-                return false;
-            }
+            if (!more) return false;
             r.wait = r.it.Current;
             r.frame = frameCount + 1;
             if (r.wait is WaitForSeconds w) r.until = Time.time + w.seconds;
@@ -325,7 +321,6 @@ namespace UnityEngine {
             if (endOfFrame) return false;
             if (r.wait is WaitForSeconds) return Time.time >= r.until - 1e-4f;
             if (r.wait is AsyncOperation op) return op.isDone;
-            if (r.wait is Coroutine c) return c.done;
             return frameCount >= r.frame;
         }
 
@@ -347,7 +342,7 @@ namespace UnityEngine {
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { internal bool done; }
+    public sealed class Coroutine : YieldInstruction { }
     public class AsyncOperation : YieldInstruction {
         internal string scene;
         public bool isDone { get; internal set; }
