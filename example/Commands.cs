@@ -96,14 +96,20 @@ public static class Commands {
             Console.WriteLine(names);
             return true;
         }
+        // PARENT/CHILD walks down by name, as the engine's own Find takes a path.
+        GameObject o = null;
+        foreach (string part in name.Split('/')) {
+            Transform up = o == null ? null : o.transform;
+            o = Array.Find(Engine.liveObjects, g => g.name == part && (up == null || g.transform.parent == up));
+            if (o == null) break;
+        }
         Type type = typeof(GameData).Assembly.GetType(name);
-        if (type != null) {
+        if (o == null && type != null) {
             foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Static)) {
                 Console.WriteLine(name + "." + f.Name + " = " + Text(f.GetValue(null)));
             }
             return true;
         }
-        GameObject o = Array.Find(Engine.liveObjects, g => g.name == name);
         if (o == null) return false;
         Transform t = o.transform;
         Console.WriteLine(name + ": position " + t.position + " rotation " + t.rotation.eulerAngles
