@@ -36,17 +36,13 @@ public class iTween : MonoBehaviour {
         Launch(target, Hash("x", scale.x, "y", scale.y, "z", scale.z, "time", time), true, true);
     }
 
-    public static void Stop(GameObject target) {
-        foreach (Component c in target.components.ToArray()) {
-            if (c is iTween t) t.Halt();
-        }
-    }
+    public static void Stop(GameObject target) { StopByName(target, null); }
     public static void StopByName(string name) {
         foreach (GameObject g in Engine.objects.ToArray()) StopByName(g, name);
     }
     public static void StopByName(GameObject target, string name) {
-        foreach (Component c in target.components.ToArray()) {
-            if (c is iTween t && t.tweenName == name) t.Halt();
+        foreach (iTween t in target.GetComponents<iTween>()) {
+            if (name == null || t.tweenName == name) t.Halt();
         }
     }
 

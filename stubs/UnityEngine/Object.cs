@@ -95,9 +95,11 @@ namespace UnityEngine {
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName) {
+        public void SendMessage(string methodName) { Send(methodName, null); }
+        // Each live script on the object gets the message; arg, when given, is its one parameter.
+        internal void Send(string message, object arg) {
             foreach (Component c in components.ToArray()) {
-                if (c is MonoBehaviour b && !b.destroyed) Engine.Call(b, methodName, null);
+                if (c is MonoBehaviour b && !b.destroyed) Engine.Call(b, message, arg);
             }
         }
 

@@ -142,9 +142,7 @@ namespace UnityEngine {
         static void SendTo(Collider to, Collider other, bool trigger, string phase) {
             if (to.destroyed || !to.gameObject.activeInHierarchy) return;
             object arg = trigger ? (object)other : new Collision { gameObject = other.gameObject, collider = other };
-            foreach (Component c in to.gameObject.components.ToArray()) {
-                if (c is MonoBehaviour b && !b.destroyed) Engine.Call(b, (trigger ? "OnTrigger" : "OnCollision") + phase, arg);
-            }
+            to.gameObject.Send((trigger ? "OnTrigger" : "OnCollision") + phase, arg);
         }
     }
 }
