@@ -44,7 +44,7 @@ public class AdjustMeshControl : MonoBehaviour
          RaycastHit hitInfo = new RaycastHit();
         if(Physics.Raycast(transform.position,Vector3.down,out hitInfo)){
            
-            transform.position = hitInfo.point + Vector3.one * 0.15f;
+            transform.position = hitInfo.point + Vector3.up * 0.15f;
 										 
         }
         FreshMesh();

@@ -143,7 +143,7 @@ public class ChooseLevelControl : MonoBehaviour
         int cPage = 0;
         // Rounds to the nearest page: with pageInterval 3.5 and x -5.4, the floor is 1, and -5.4 <
         // -5.25, so the page is 2. The drag sets world x but this reads local x.
-        cPage = (int)(Mathf.Abs(pagesParent.transform.localPosition.x) / pageInterval);
+        cPage = (int)(Mathf.Max(0f, -pagesParent.transform.localPosition.x) / pageInterval);
         if (pagesParent.transform.localPosition.x < ((-pageInterval * cPage) - pageInterval / 2))
         {
             cPage++;

@@ -251,7 +251,7 @@ public class CraneControl : MonoBehaviour {
 
             if (loadedCargo != null) {
                 GameMain.GetInstance().controlModeChangeButton.enabled = false;
-            }else {
+            }else if (Mathf.Abs(bodyRotationDirection) < 0.001f && Mathf.Abs(handerRotationDirection) < 0.001f) {
                 GameMain.GetInstance().controlModeChangeButton.enabled = true;
             }
             if (!inOpenOrClose) {

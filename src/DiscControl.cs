@@ -206,9 +206,9 @@ public class DiscControl : MonoBehaviour {
     private Vector3 GetEulerAngles() {
         Vector3 resultDir;
         resultDir = transform.localRotation.eulerAngles;
-        resultDir.x = (Mathf.Repeat(resultDir.x + 180, 359) - 180);
-        resultDir.y = (Mathf.Repeat(resultDir.y + 180, 359) - 180);
-        resultDir.z = (Mathf.Repeat(resultDir.z + 180, 359) - 180);
+        resultDir.x = (Mathf.Repeat(resultDir.x + 180, 360) - 180);
+        resultDir.y = (Mathf.Repeat(resultDir.y + 180, 360) - 180);
+        resultDir.z = (Mathf.Repeat(resultDir.z + 180, 360) - 180);
         return resultDir;
     }
 

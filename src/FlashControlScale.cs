@@ -11,6 +11,7 @@ public class FlashControlScale : MonoBehaviour {
 
     void Start() {
         localScale = gameObject.transform.localScale;   //获取自身原始scale数值
+        StartCoroutine(loop());
     }
 
     void Update() {
@@ -20,7 +21,7 @@ public class FlashControlScale : MonoBehaviour {
         for (; ; ) {
             yield return new WaitForSeconds(deltaTime * 1f);
             Debug.Log("Loop");
-            flash();
+            StartCoroutine(flash());
         }
     }
     

@@ -100,6 +100,7 @@ public class LevelButtonControl : MonoBehaviour {
 		if(flag)
 		{
 			lockLevel.renderer.enabled = false;
+			button.OnClick -= LoadLevel;
 			button.OnClick += LoadLevel;
 			button.enabled = true;
 		}else

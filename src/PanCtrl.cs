@@ -92,7 +92,7 @@ public class PanCtrl : MonoBehaviour {
 		}else {
 			for(int i=0; i<Input.touchCount; i++){
 				temp = Input.GetTouch(i);
-				if(temp.phase == TouchPhase.Ended && temp.fingerId == fId){
+				if((temp.phase == TouchPhase.Ended || temp.phase == TouchPhase.Canceled) && temp.fingerId == fId){
 					isTouch = false;
 
 					sprite.color = new Color (1f,1f,1f,0.6f);
@@ -110,12 +110,11 @@ public class PanCtrl : MonoBehaviour {
 			}
 			cPoint -= panCenter;
 			int dir = 0;
-			// Atan of y/x only spans -90 to 90 degrees, so it only picks the sign; Vector2.Angle
-			// gives the unsigned step.
-			float cAngle = Mathf.Atan(cPoint.y / cPoint.x);
-			float sAngle = Mathf.Atan(sPoint.y / sPoint.x);
+			// The sign of the cross product of the last and this finger point picks the direction;
+			// Vector2.Angle gives the unsigned step.
+			float turn = sPoint.x * cPoint.y - sPoint.y * cPoint.x;
 
-			if (cAngle > sAngle) {
+			if (turn > 0) {
 				dir = 1;
 			}else {
 				dir = -1;

@@ -66,7 +66,7 @@ public class StopMenu : MonoBehaviour {
 	/// </summary>
 	public void Show(){
 		gameObject.SetActive (true);
-		transform.localScale = new Vector3 (1, 1, 1);
+		transform.localScale = new Vector3 (0, 0, 1);
 
 		// Sets isStop, which freezes LineControl's refresh.
 		GameData.isStop = true;

@@ -22,7 +22,7 @@ public class PiecesTests : Play {
     public void LevelPiecesSetThemselves() {
         Load("Crane");
         // A step of Terrain under vertex 60 only, 0.2 above the floor.
-        Box("Terrain", new Vector3(-2.85f, 0.1f, 9.9f), 0.2f);
+        Box("Terrain", new Vector3(-3f, 0.1f, 9.75f), 0.2f);
         GameObject goods = Box("Goods", new Vector3(20, 0, 20), 1);
         goods.AddComponent<Rigidbody>();
         GoodsControl g = goods.AddComponent<GoodsControl>();

@@ -159,8 +159,8 @@ namespace UnityEngine {
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Atan(float f) { return (float)Math.Atan(f); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
     }
 
