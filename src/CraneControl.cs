@@ -206,7 +206,7 @@ public class CraneControl : MonoBehaviour {
         bodyCurrentRotation = body.transform.localRotation.eulerAngles;
         handerCurrentRotation = hander.transform.localRotation.eulerAngles;
         inMovingDisc = false;
-        currentCordMinLenght = cordMinLenght * Mathf.Sin(0.017453292f * (handerCurrentRotation.x + 5));//0.01745f=Mathf.PI / 180
+        currentCordMinLenght = cordMinLenght * Mathf.Sin(Mathf.Deg2Rad * (handerCurrentRotation.x + 5));
         currentCordLenght = currentCordMinLenght;
         disc.transform.position = discHorizontalPoint.transform.position + Vector3.down * currentCordLenght;
         moveSound.mute = !GameData.isOnSound;
@@ -241,7 +241,7 @@ public class CraneControl : MonoBehaviour {
         handerRotationDirection = craneJoyStick.position.y;
 
         if (!inMovingDisc) {
-            currentCordMinLenght = cordMinLenght*Mathf.Sin(0.017453292f * (handerCurrentRotation.x + 5));//0.01745f=Mathf.PI / 180
+            currentCordMinLenght = cordMinLenght*Mathf.Sin(Mathf.Deg2Rad * (handerCurrentRotation.x + 5));
             if (currentCordLenght < currentCordMinLenght) {//avoid last bug
                 currentCordLenght = currentCordMinLenght;
             }
@@ -258,7 +258,7 @@ public class CraneControl : MonoBehaviour {
                 bodyCurrentRotation.y += bodyRotationSpeed * bodyRotationDirection * Time.deltaTime;
                 body.transform.localRotation = Quaternion.Euler(bodyCurrentRotation);
                 
-                currenHanderRotationSpeed = handerRotationSpeed * handerRotationDirection * Time.deltaTime*Mathf.Cos(0.017453292f * (handerCurrentRotation.x - handerRotationLimit.x));
+                currenHanderRotationSpeed = handerRotationSpeed * handerRotationDirection * Time.deltaTime*Mathf.Cos(Mathf.Deg2Rad * (handerCurrentRotation.x - handerRotationLimit.x));
                 if (handerCurrentRotation.x + currenHanderRotationSpeed > handerRotationLimit.x 
                     && handerCurrentRotation.x + currenHanderRotationSpeed < handerRotationLimit.y) {
                     handerCurrentRotation.x += currenHanderRotationSpeed;
@@ -290,7 +290,7 @@ public class CraneControl : MonoBehaviour {
             }
             powerSupport0.transform.forward = -(powerSupport0.transform.position - powerSupport1.transform.position).normalized;
             powerSupport1.transform.forward = (powerSupport0.transform.position - powerSupport1.transform.position).normalized;
-            handerPositioinVector.z = -Mathf.Sin(0.017453292f * (handerCurrentRotation.x-3.7f)) * handerMovingLengthLimit;
+            handerPositioinVector.z = -Mathf.Sin(Mathf.Deg2Rad * (handerCurrentRotation.x-3.7f)) * handerMovingLengthLimit;
             movingHander1.transform.localPosition = handerPositioinVector;
             movingHander2.transform.localPosition = handerPositioinVector;
             movingHander3.transform.localPosition = handerPositioinVector;

@@ -95,7 +95,7 @@ public class DiscControl : MonoBehaviour {
                         transform.Translate((targetPosition - transform.position).normalized * moveMaxSpeed * Time.deltaTime, Space.World);
                         if (Vector3.Distance(targetPosition, transform.position) < minDistance) {
                             rigidbody.isKinematic = false;
-                            rigidbody.constraints = 0;//不受约束
+                            rigidbody.constraints = RigidbodyConstraints.None;//不受约束
                             rigidbody.velocity = (targetPosition - transform.position).normalized * moveMaxSpeed;
                         }
                     } else {

@@ -19,7 +19,7 @@ public class FlashControlScale : MonoBehaviour {
     
     IEnumerator loop() {                        //闪烁循环
         for (; ; ) {
-            yield return new WaitForSeconds(deltaTime * 1f);
+            yield return new WaitForSeconds(deltaTime);
             Debug.Log("Loop");
             StartCoroutine(flash());
         }

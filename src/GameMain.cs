@@ -394,7 +394,7 @@ public class GameMain : MonoBehaviour {
 			}
 		}else
 		{
-			carTarget.rigidbody.constraints = 0;
+			carTarget.rigidbody.constraints = RigidbodyConstraints.None;
 			if(!changeViewButton.IsOn)
 			{
 				this.fistCamera.enabled = true;

@@ -12,6 +12,6 @@ public class Loader : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Adds the level to the current scene; currentLevel 3 loads the scene "Level3".
-		Application.LoadLevelAdditive(("Level" + GameData.currentLevel));
+		Application.LoadLevelAdditive("Level" + GameData.currentLevel);
 	}
 }
